@@ -92,7 +92,7 @@ public class DropletInertia : PartModule
             // Mass divided by the step time turns a velocity change into a force, so each part
             // gets the same change whatever its mass; parts without a rigidbody are skipped.
             if (p_i.physicalSignificance == Part.PhysicalSignificance.FULL && p_i.rb != null)
-                p_i.AddForce((Vector3d)((plus) * p_i.rb.mass / (Time.fixedDeltaTime)));
+                p_i.AddForce(plus * p_i.rb.mass / Time.fixedDeltaTime);
         }
 
         // Control inputs range over -1 to 1, giving up to 50 m/s² of steering acceleration per
@@ -101,7 +101,7 @@ public class DropletInertia : PartModule
         float yawPls = -vessel.ctrlState.X * 50f;
         float pitchPls = -vessel.ctrlState.Z * 50f;
 
-        Vector3 geeForce = (Vector3)FlightGlobals.getGeeForceAtPosition((Vector3d)vessel.transform.position); //质点所在处的重力加速度
+        Vector3 geeForce = FlightGlobals.getGeeForceAtPosition(vessel.transform.position); //质点所在处的重力加速度
 
         //控制一个向各个方向的力
         Vector3 ctrlForce = vessel.ReferenceTransform.up * pitchPls + vessel.ReferenceTransform.forward * rollPls + vessel.ReferenceTransform.right * yawPls;
@@ -111,7 +111,7 @@ public class DropletInertia : PartModule
         {
             Part p_i = vessel.parts[i];
             if (p_i.physicalSignificance == Part.PhysicalSignificance.FULL && p_i.rb != null)
-                p_i.AddForce((Vector3d)(ctrlForce * p_i.rb.mass));
+                p_i.AddForce(ctrlForce * p_i.rb.mass);
         }
     }
 }
