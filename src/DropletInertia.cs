@@ -72,10 +72,10 @@ public class DropletInertia : PartModule
     //使飞船的所有部分的速度矢量同步
     public void SyncVel()
     {
-        Vector3 ObtVelocity = vessel.GetSrfVelocity(); //飞船的速度
+        Vector3 SrfVelocity = vessel.GetSrfVelocity(); //飞船的速度
         // Local components: x is right, y is up (the craft's axis), z is forward; only motion
         // across the axis is cancelled fully.
-        Vector3 VelLocal = vessel.transform.InverseTransformDirection(ObtVelocity);//飞船局部坐标系下的速度
+        Vector3 VelLocal = vessel.transform.InverseTransformDirection(SrfVelocity);//飞船局部坐标系下的速度
         float gear = 0;
 
         // Axial velocity is left alone when positive and pushed back at double strength when
