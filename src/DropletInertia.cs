@@ -81,7 +81,7 @@ public class DropletInertia : PartModule
         // Axial velocity is left alone when positive and pushed back at double strength when
         // negative, so backward drift along the axis is reversed rather than just stopped.
         if (VelLocal.y < 0) gear = 2;
-        // Only as many lines as needed: the plus vector is the velocity change wanted this step,
+        // The plus vector is the velocity change wanted this step,
         // e.g. 2 m/s sideways gives -2 m/s along right.
         Vector3 plus = VelLocal.x * -vessel.transform.right + VelLocal.z * -vessel.transform.forward + VelLocal.y * -vessel.transform.up * gear;
 
