@@ -41,7 +41,7 @@ namespace Droplet
             if (engine.currentThrottle > 0 && !engine.engineShutdown)
             {
                 //环展开程度
-                float x = (-animation.gameObject.transform.GetChild(0).localPosition.y - 2.4f) / 3.6f;
+                float x = (-animation.transform.GetChild(0).localPosition.y - 2.4f) / 3.6f;
                 //环消失程度
                 float y = -x * x + x * 2;
                 //环的颜色
